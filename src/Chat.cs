@@ -70,7 +70,7 @@ namespace BubbleTea
                     else
                     {
                         SetValue();
-                        Fragment fm = null;
+                        Android.App.Fragment fm = null;
                         Java.Lang.Class c = null;
                         // On success the fragment is replaced by a fresh Chat, whose OnCreateView
                         // loads the history again, including the new message.
@@ -78,7 +78,7 @@ namespace BubbleTea
                         fm = new Chat();
                         try
                         {
-                            fm = (Fragment)c.NewInstance();
+                            fm = (Android.App.Fragment)c.NewInstance();
 
                         }
                         catch

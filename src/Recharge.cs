@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using BubbleTea.Adapter;
 using BubbleTea.Model;
-using Android.Webkit;
 using Xamarin.Facebook.Ads;
 using BubbleTea.Class;
 using Plugin.Connectivity;

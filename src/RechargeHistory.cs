@@ -5,7 +5,6 @@ using Android.Widget;
 using BubbleTea.Adapter;
 using BubbleTea.Model;
 using System.Collections.Generic;
-using Android.Webkit;
 using System;
 using Xamarin.Facebook.Ads;
 using BubbleTea.Class;

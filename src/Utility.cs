@@ -15,7 +15,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using BubbleTea.Class;
-using Java.Security;
 using Org.Json;
 using Plugin.Connectivity;
 using Xamarin.Facebook.Ads;
@@ -24,7 +23,7 @@ namespace BubbleTea
 {
     class Utility
     {
-        public static String API_URL = "http://203.0.113.10:9999/";
+        public static String API_URL = Environment.GetEnvironmentVariable("BUBBLETEA_API_URL") ?? "http://203.0.113.10:9999/";
         public static Context con = Application.Context;
         public static string IMEI = "";
         public static string UsrReferal = "";

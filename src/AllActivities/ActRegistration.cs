@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using BubbleTea.Class;
 using Org.Json;
-using Android.Text;
 using Android.Util;
 
 namespace BubbleTea.AllActivities
