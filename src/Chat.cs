@@ -85,7 +85,7 @@ namespace BubbleTea
                         {
 
                         }
-                        ft.Replace(Resource.Id.content_frame, fm).AddToBackStack("Lawyer USA").Commit();
+                        ft.Replace(Resource.Id.maincon, fm).AddToBackStack("Lawyer USA").Commit();
 
                     }
                 }

@@ -35,7 +35,7 @@ namespace BubbleTea.Tests
         public void SignInRefusesEmptyFieldsAndWrongPasswordThenOpensTheDrawerOnNotifications()
         {
             var phone = App.Start(out _);
-            phone.Command("allow");
+            Assert.Contains("interstitial ad: FB-INTERSTITIAL-0001", phone.Command("allow"));
             var mobile = App.NewMobile();
             phone.Register(mobile);
             Assert.Contains("toast: Please insert valid username and password", phone.Command("tap Buttn"));

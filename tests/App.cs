@@ -51,5 +51,16 @@ namespace BubbleTea.Tests
             phone.SignIn(mobile);
             return phone;
         }
+
+        /// <summary>A new phone signed in as a new user whose referral code is given to the children registered with it.</summary>
+        public static Device WithChildren(out string mobile, params string[] children)
+        {
+            var phone = SignedIn(out mobile);
+            var code = "R" + mobile;
+            phone.Run("menu UpdateReferal", "type editrefer " + code, "tap btnreferal", "menu signout");
+            foreach (var child in children) phone.Register(child, referal: code);
+            phone.SignIn(mobile);
+            return phone;
+        }
     }
 }

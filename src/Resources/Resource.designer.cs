@@ -27,7 +27,6 @@ namespace BubbleTea
 			public const int Buttn = 2131034115;
 			public const int Chat = 2131034116;
 			public const int contact = 2131034117;
-			public const int content_frame = 2131034118;
 			public const int CPassword = 2131034119;
 			public const int drawer_layout = 2131034120;
 			public const int earning = 2131034121;
