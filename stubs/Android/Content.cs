@@ -95,7 +95,7 @@ namespace Android.Content
             new Intent("android.intent.action.CHOOSER") { target = target }.PutExtra("android.intent.extra.TITLE", title);
 
         public override string ToString() =>
-            string.Join(" ", new[] { action, data?.ToString(), mimeType }.AsEnumerable().Where(s => s != null)) +
+            string.Join(" ", new[] { action, data?.ToString(), mimeType }.Where(s => s != null)) +
             string.Concat(extras.Select(e => $" [{e.Key.Split('.')[^1].ToLowerInvariant()}: {e.Value}]")) +
             (target == null ? "" : " -> " + target);
     }

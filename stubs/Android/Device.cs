@@ -62,8 +62,9 @@ namespace Android
             var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             var verb = words.FirstOrDefault();
             var name = words.ElementAtOrDefault(1);
-            var view = Visible(Dialog?.View ?? stack.LastOrDefault()?.Content).FirstOrDefault(v => v.Id != 0 && v.Id == ResourceId("Id", name ?? "", false));
-            var navigation = Visible(stack.LastOrDefault()?.Content).OfType<NavigationView>().FirstOrDefault();
+            var front = Visible(Dialog?.View ?? stack.LastOrDefault()?.Content).ToList();
+            var view = front.FirstOrDefault(v => v.Id != 0 && v.Id == ResourceId("Id", name ?? "", false));
+            var navigation = front.OfType<NavigationView>().FirstOrDefault();
             switch (verb)
             {
                 case "type" when view is EditText edit:
@@ -77,7 +78,7 @@ namespace Android
                     break;
                 case "type":
                 case "tap":
-                    return $"no {line.Substring(verb.Length).Trim()} on the screen\n";
+                    return $"no {(verb == "type" ? name : line.Substring(verb.Length).Trim())} on the screen\n";
                 case "menu" when navigation?.Items.FirstOrDefault(i => i.Name == name) is NavigationView.MenuItem item:
                     Post(() => navigation.Select(item));
                     break;
