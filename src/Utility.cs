@@ -23,7 +23,7 @@ namespace BubbleTea
 {
     class Utility
     {
-        public static String API_URL = Environment.GetEnvironmentVariable("BUBBLETEA_API_URL") ?? "http://203.0.113.10:9999/";
+        public static String API_URL = Environment.GetEnvironmentVariable("BUBBLETEA_API_URL") ?? "https://203.0.113.10:9999/";
         public static Context con = Application.Context;
         public static string IMEI = "";
         public static string UsrReferal = "";
@@ -150,7 +150,7 @@ namespace BubbleTea
             }
             catch
             {
-                Toast.MakeText(Android.App.Application.Context.ApplicationContext, "Something went wrong", ToastLength.Long);
+                Toast.MakeText(Android.App.Application.Context.ApplicationContext, "Something went wrong", ToastLength.Long).Show();
             }
         }
 
@@ -217,35 +217,41 @@ namespace BubbleTea
             jsonIN2.Put("Alter", key);
 
             string result2 = GetAPIDataAppOnDate(url2, jsonIN2);
-            JSONObject jsonResponse2 = new JSONObject(result2);
-            if ((jsonResponse2.Has("flag")) && ((string)jsonResponse2.GetString("flag")) == "Yes")
+            try
             {
-                st.setRandomKey(key);
+                JSONObject jsonResponse2 = new JSONObject(result2);
+                if ((jsonResponse2.Has("flag")) && ((string)jsonResponse2.GetString("flag")) == "Yes")
+                {
+                    st.setRandomKey(key);
 
-                string responseText = "";
-                string urls = API_URL + "mbApauthTokn";
-                string postData = "username=" + sm.getSavedUserName() +
-                    "&password=" + sm.getSavedPassword() +
-                    "&grant_type=password&scope=" + IMEI;
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(urls);
-                request.ContentType = "application/x-www-form-urlencoded";
-                request.Method = "POST";
-                using (var streamWriter = new StreamWriter(request.GetRequestStream()))
-                {
-                    streamWriter.Write(postData);
-                    streamWriter.Flush();
-                    streamWriter.Close();
+                    string responseText = "";
+                    string urls = API_URL + "mbApauthTokn";
+                    string postData = "username=" + WebUtility.UrlEncode(sm.getSavedUserName()) +
+                        "&password=" + WebUtility.UrlEncode(sm.getSavedPassword()) +
+                        "&grant_type=password&scope=" + IMEI;
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(urls);
+                    request.ContentType = "application/x-www-form-urlencoded";
+                    request.Method = "POST";
+                    using (var streamWriter = new StreamWriter(request.GetRequestStream()))
+                    {
+                        streamWriter.Write(postData);
+                        streamWriter.Flush();
+                        streamWriter.Close();
+                    }
+                    var httpResponse = (HttpWebResponse)request.GetResponse();
+                    using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
+                    {
+                        responseText = streamReader.ReadToEnd();
+                    }
+                    var jsonResponse = new JSONObject(responseText);
+                    if (jsonResponse.Has("access_token"))
+                    {
+                        st.setToken(jsonResponse.GetString("access_token"));
+                    }
                 }
-                var httpResponse = (HttpWebResponse)request.GetResponse();
-                using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
-                {
-                    responseText = streamReader.ReadToEnd();
-                }
-                var jsonResponse = new JSONObject(responseText);
-                if (jsonResponse.Has("access_token"))
-                {
-                    st.setToken(jsonResponse.GetString("access_token"));
-                }
+            }
+            catch (Exception e)
+            {
             }
         }
     }

@@ -51,8 +51,9 @@ namespace BubbleTea.Tests
         public void SecondStartGoesStraightToTheDrawerThroughAFreshToken()
         {
             var folder = Directory.CreateTempSubdirectory("bubbletea").FullName;
-            var phone = App.SignedIn(out _, dataFolder: folder);
+            var phone = App.SignedIn(out _, dataFolder: folder, password: "p&s+s=%");
             var token = File.ReadAllText(Path.Combine(folder, "tokenBubbleTea.json"));
+            Assert.Contains("BubbleTeatoken", token);
             phone.Command("quit");
 
             App.Start(out string screen, folder);

@@ -43,12 +43,12 @@ namespace BubbleTea.Tests
             phone.Run("type UserName " + mobile, "type Password " + password, "tap Buttn");
 
         /// <summary>A new phone with a new user registered and signed in, on the drawer.</summary>
-        public static Device SignedIn(out string mobile, string referal = "", string dataFolder = null)
+        public static Device SignedIn(out string mobile, string referal = "", string dataFolder = null, string password = "pw")
         {
             var phone = Start(out _, dataFolder);
             phone.Command("allow");
-            phone.Register(mobile = NewMobile(), referal: referal);
-            phone.SignIn(mobile);
+            phone.Register(mobile = NewMobile(), password, referal);
+            phone.SignIn(mobile, password);
             return phone;
         }
 
