@@ -28,6 +28,9 @@ namespace BubbleTea
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             View view = inflater.Inflate(Resource.Layout.ChatLayout, container, false);
+            // Starts each new view with an empty list, so a re-created view does not show the
+            // history twice.
+            Chatlist = new List<BubbleTea.Model.ChatModel>();
             // Must run before the adapter is created, because it fills Chatlist, which the adapter
             // is handed.
             SetValue();
@@ -49,44 +52,51 @@ namespace BubbleTea
                     string data = Utility.GetAPIData(url, json); // API Call
 
 
-                    JSONObject job = new JSONObject(data);
+                    try
+                    {
+                        JSONObject job = new JSONObject(data);
 
-                    // Unlike SetValue, this reply is read without a Has check, so GetString throws
-                    // JSONException when "flag" is absent. "01" and "1" are errors; any other
-                    // value counts as success.
-                    string check = job.GetString("flag");
-                    if (check == "01")
+                        // Unlike SetValue, this reply is read without a Has check, so GetString throws
+                        // JSONException when "flag" is absent, and the catch below shows a generic
+                        // error. "01" and "1" are errors; any other value counts as success.
+                        string check = job.GetString("flag");
+                        if (check == "01")
+                        {
+                            Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
+                            return;
+
+                        }
+                        else if (check == "1")
+                        {
+                            Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                            return;
+
+                        }
+                        else
+                        {
+                            SetValue();
+                            Android.App.Fragment fm = null;
+                            Java.Lang.Class c = null;
+                            // On success the fragment is replaced by a fresh Chat, whose OnCreateView
+                            // loads the history again, including the new message.
+                            FragmentTransaction ft = this.FragmentManager.BeginTransaction();
+                            fm = new Chat();
+                            try
+                            {
+                                fm = (Android.App.Fragment)c.NewInstance();
+
+                            }
+                            catch
+                            {
+
+                            }
+                            ft.Replace(Resource.Id.maincon, fm).AddToBackStack("Lawyer USA").Commit();
+
+                        }
+                    }
+                    catch (Org.Json.JSONException)
                     {
                         Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
-                        return;
-
-                    }
-                    else if (check == "1")
-                    {
-                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
-                        return;
-
-                    }
-                    else
-                    {
-                        SetValue();
-                        Android.App.Fragment fm = null;
-                        Java.Lang.Class c = null;
-                        // On success the fragment is replaced by a fresh Chat, whose OnCreateView
-                        // loads the history again, including the new message.
-                        FragmentTransaction ft = this.FragmentManager.BeginTransaction();
-                        fm = new Chat();
-                        try
-                        {
-                            fm = (Android.App.Fragment)c.NewInstance();
-
-                        }
-                        catch
-                        {
-
-                        }
-                        ft.Replace(Resource.Id.maincon, fm).AddToBackStack("Lawyer USA").Commit();
-
                     }
                 }
             });
@@ -107,52 +117,59 @@ namespace BubbleTea
             json.Put("signinId", sm.getSavedUserName());
             string data = Utility.GetAPIData(url, json); // API Call
 
-            JSONObject job = new JSONObject(data);
-            // A reply carrying a flag is a status reply and is never read as history. Flags other
-            // than "01" or "1" show nothing.
-            if (job.Has("flag"))
+            try
             {
-                string check = job.GetString("flag");
-                if (check == "01")
+                JSONObject job = new JSONObject(data);
+                // A reply carrying a flag is a status reply and is never read as history. Flags other
+                // than "01" or "1" show nothing.
+                if (job.Has("flag"))
                 {
-                    Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
-                    return;
-
-                }
-                else if (check == "1")
-                {
-                    Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
-                    return;
-
-                }
-            }
-            else
-            {
-                // A missing or malformed field throws JSONException, caught below. Entries added
-                // before the failure stay in the list.
-                try
-                {
-                    JSONArray invArray = job.GetJSONArray("ChatHistoryList");
-                    if (invArray != null)
+                    string check = job.GetString("flag");
+                    if (check == "01")
                     {
+                        Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
+                        return;
 
-                        for (int i = 0; i < invArray.Length(); i++)
-                        {
-                            JSONObject invObj = invArray.GetJSONObject(i);
-                            BubbleTea.Model.ChatModel jk = new BubbleTea.Model.ChatModel();
-                            jk.txtFrom = invObj.GetString("txtFrom");
-                            jk.txtTo = invObj.GetString("txtTo");
-                            jk.txt = invObj.GetString("txt");
-                            jk.txttime = invObj.GetString("txttime");
-                            Chatlist.Add(jk);
-                        }
+                    }
+                    else if (check == "1")
+                    {
+                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                        return;
 
                     }
                 }
-                catch (Org.Json.JSONException e)
+                else
                 {
-                    e.PrintStackTrace();
+                    // A missing or malformed field throws JSONException, caught below. Entries added
+                    // before the failure stay in the list.
+                    try
+                    {
+                        JSONArray invArray = job.GetJSONArray("ChatHistoryList");
+                        if (invArray != null)
+                        {
+
+                            for (int i = 0; i < invArray.Length(); i++)
+                            {
+                                JSONObject invObj = invArray.GetJSONObject(i);
+                                BubbleTea.Model.ChatModel jk = new BubbleTea.Model.ChatModel();
+                                jk.txtFrom = invObj.GetString("txtFrom");
+                                jk.txtTo = invObj.GetString("txtTo");
+                                jk.txt = invObj.GetString("txt");
+                                jk.txttime = invObj.GetString("txttime");
+                                Chatlist.Add(jk);
+                            }
+
+                        }
+                    }
+                    catch (Org.Json.JSONException e)
+                    {
+                        e.PrintStackTrace();
+                    }
                 }
+            }
+            catch (Org.Json.JSONException)
+            {
+                Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
             }
         }
 

@@ -73,29 +73,36 @@ namespace BubbleTea
             string data = Utility.GetAPIData(url, json); // API Call
 
 
-            JSONObject job = new JSONObject(data);
-            // A reply without a flag shows nothing. "01" is a generic failure and "1" shows the
-            // server's info text. Any other flag is treated as success, and its info text is shown
-            // for longer.
-            if (job.Has("flag"))
+            try
             {
-                string check = job.GetString("flag");
-                if (check == "01")
+                JSONObject job = new JSONObject(data);
+                // A reply without a flag shows nothing. "01" is a generic failure and "1" shows the
+                // server's info text. Any other flag is treated as success, and its info text is shown
+                // for longer.
+                if (job.Has("flag"))
                 {
-                    Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Long).Show();
-                    return;
+                    string check = job.GetString("flag");
+                    if (check == "01")
+                    {
+                        Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Long).Show();
+                        return;
 
-                }
-                else if (check == "1")
-                {
-                    Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
-                    return;
+                    }
+                    else if (check == "1")
+                    {
+                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                        return;
 
+                    }
+                    else
+                    {
+                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Long).Show();
+                    }
                 }
-                else
-                {
-                    Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Long).Show();
-                }
+            }
+            catch (JSONException)
+            {
+                Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Long).Show();
             }
         }
 

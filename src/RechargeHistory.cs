@@ -6,6 +6,7 @@ using BubbleTea.Adapter;
 using BubbleTea.Model;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using Xamarin.Facebook.Ads;
 using BubbleTea.Class;
 using Plugin.Connectivity;
@@ -51,65 +52,72 @@ namespace BubbleTea
             json.Put("mUsr", sm.getSavedUserId());
             string data = Utility.GetAPIData(url, json); // API Call
 
-            JSONObject job = new JSONObject(data);
-            // A reply carrying a flag is a status reply and is never read as a list. Flags other
-            // than "01" or "1" leave the list empty.
-            if (job.Has("flag"))
+            try
             {
-                string check = job.GetString("flag");
-                if (check == "01")
+                JSONObject job = new JSONObject(data);
+                // A reply carrying a flag is a status reply and is never read as a list. Flags other
+                // than "01" or "1" leave the list empty.
+                if (job.Has("flag"))
                 {
-                    Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
-                    return;
-
-                }
-                else if (check == "1")
-                {
-                    Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
-                    return;
-
-                }
-            }
-            else
-            {
-                // A missing or malformed field throws JSONException. Requests added before the
-                // failure stay in the list.
-                try
-                {
-                    JSONArray invArray = job.GetJSONArray("WdAppealList");
-                    if (invArray != null)
+                    string check = job.GetString("flag");
+                    if (check == "01")
                     {
+                        Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
+                        return;
 
-                        for (int i = 0; i < invArray.Length(); i++)
-                        {
-                            JSONObject invObj = invArray.GetJSONObject(i);
-                            BubbleTea.Model.PaytmModel jk = new BubbleTea.Model.PaytmModel();
-                            // Only the exact string "false" means not given. Any other value, such
-                            // as "False" or "", is treated as given.
-                            if (invObj.GetString("IsGiven") == "false")
-                            {
-                                jk.IsGiven = false;
-                            }
-                            else
-                            {
-                                jk.IsGiven = true;
-                            }
-                            jk.No = invObj.GetString("No");
-                            // Parsed with the current culture. A non-numeric amount throws
-                            // FormatException, which the JSONException handler below does not
-                            // catch.
-                            jk.ReqstAmt = Convert.ToDecimal(invObj.GetString("ReqstAmt"));
-                            jk.OpName = invObj.GetString("OpName");
-                            jk.Date = invObj.GetString("Date");
-                            historylist.Add(jk);
-                        }
+                    }
+                    else if (check == "1")
+                    {
+                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                        return;
 
                     }
                 }
-                catch (Org.Json.JSONException e)
+                else
                 {
-                    e.PrintStackTrace();
+                    // A missing or malformed field throws JSONException. Requests added before the
+                    // failure stay in the list.
+                    try
+                    {
+                        JSONArray invArray = job.GetJSONArray("WdAppealList");
+                        if (invArray != null)
+                        {
+
+                            for (int i = 0; i < invArray.Length(); i++)
+                            {
+                                JSONObject invObj = invArray.GetJSONObject(i);
+                                BubbleTea.Model.PaytmModel jk = new BubbleTea.Model.PaytmModel();
+                                // Only the exact string "false" means not given. Any other value, such
+                                // as "False" or "", is treated as given.
+                                if (invObj.GetString("IsGiven") == "false")
+                                {
+                                    jk.IsGiven = false;
+                                }
+                                else
+                                {
+                                    jk.IsGiven = true;
+                                }
+                                jk.No = invObj.GetString("No");
+                                // Parsed with the invariant culture, as the server writes it. A
+                                // non-numeric amount throws FormatException, which the JSONException
+                                // handler below does not catch.
+                                jk.ReqstAmt = Convert.ToDecimal(invObj.GetString("ReqstAmt"), CultureInfo.InvariantCulture);
+                                jk.OpName = invObj.GetString("OpName");
+                                jk.Date = invObj.GetString("Date");
+                                historylist.Add(jk);
+                            }
+
+                        }
+                    }
+                    catch (Org.Json.JSONException e)
+                    {
+                        e.PrintStackTrace();
+                    }
                 }
+            }
+            catch (Org.Json.JSONException)
+            {
+                Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
             }
         }
 

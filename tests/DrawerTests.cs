@@ -44,6 +44,9 @@ namespace BubbleTea.Tests
             Assert.DoesNotContain("0: ", phone.Command("tap btnSend"));
             Assert.Matches(@"0: Hello admin \| \d\d:\d\d [AP]M", phone.Run("type txtmessage Hello admin", "tap btnSend"));
             Assert.Contains("0: Hello admin", phone.Run("menu home", "menu Chat"));
+            Assert.Contains("toast: Something went wrong", phone.Run("type txtmessage Hi", "offline", "tap btnSend"));
+            Assert.Contains("toast: Something went wrong", phone.Command("menu Chat"));
+            Assert.True(phone.Running);
         }
 
         [Fact]
@@ -55,6 +58,8 @@ namespace BubbleTea.Tests
             Assert.Contains("toast: Insufficient balance.", phone.Run("type txtAmount 11", "tap btnReferral"));
             Assert.Contains("toast: Recharge request received.", phone.Run("type txtAmount 4", "tap btnReferral"));
             Assert.Contains("EmUsed: 4", phone.Command("menu earning"));
+            Assert.Contains("toast: Something went wrong", phone.Run("menu Recharge", "offline", "type txtAmount 1", "tap btnReferral"));
+            Assert.True(phone.Running);
         }
 
         [Fact]
@@ -63,6 +68,8 @@ namespace BubbleTea.Tests
             var phone = App.WithChildren(out string mobile, App.NewMobile());
             phone.Run("menu Recharge", "type txtAmount 7", "tap btnReferral");
             Assert.Contains($"0: ₹ 7 | {mobile} | Pending | ", phone.Command("menu RechargeHistory"));
+            Assert.Contains("toast: Something went wrong", phone.Run("offline", "menu RechargeHistory"));
+            Assert.True(phone.Running);
         }
 
         [Fact]
@@ -84,6 +91,8 @@ namespace BubbleTea.Tests
             Assert.Contains("toast: This referal code is already taken.", phone.Run("type editrefer R" + other, "tap btnreferal"));
             Assert.Contains("toast: Referal code updated.", phone.Run("type editrefer N" + mobile, "tap btnreferal"));
             Assert.Contains($"referral code= N{mobile} ", phone.Command("menu share"));
+            Assert.Contains("toast: Something went wrong", phone.Run("menu UpdateReferal", "offline", "tap btnreferal"));
+            Assert.True(phone.Running);
         }
 
         [Fact]

@@ -61,31 +61,38 @@ namespace BubbleTea.AllActivities
                     Toast.MakeText(this, "Something went wrong", ToastLength.Short).Show();
                     return;
                 }
-                JSONObject jsonResponse = new JSONObject(result);
-                string flag = jsonResponse.GetString("flag");
-                if (flag == "0")
+                try
                 {
-                    Utility.UsrReferal = jsonResponse.GetString("mUsrReferal");
-                    Utility.UserId = jsonResponse.GetString("mUsr");
-                    Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
-                    StartActivity(typeof(SignInAct));
-                    return;
+                    JSONObject jsonResponse = new JSONObject(result);
+                    string flag = jsonResponse.GetString("flag");
+                    if (flag == "0")
+                    {
+                        Utility.UsrReferal = jsonResponse.GetString("mUsrReferal");
+                        Utility.UserId = jsonResponse.GetString("mUsr");
+                        Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
+                        StartActivity(typeof(SignInAct));
+                        return;
+                    }
+                    if (flag == "1")
+                    {
+                        string info = jsonResponse.GetString("info").ToString();
+                        if (info == "Parent is not Available.")
+                        {
+                            Toast.MakeText(this, "Referal code is not valid", ToastLength.Short).Show();
+                            return;
+                        }
+                        if (info == "Please enter new Username.")
+                        {
+                            Toast.MakeText(this, "Please use another mobile number", ToastLength.Short).Show();
+                            return;
+                        }
+                        Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
+                        return;
+                    }
                 }
-                if (flag == "1")
+                catch (JSONException e)
                 {
-                    string info = jsonResponse.GetString("info").ToString();
-                    if (info == "Parent is not Available.")
-                    {
-                        Toast.MakeText(this, "Referal code is not valid", ToastLength.Short).Show();
-                        return;
-                    }
-                    if (info == "Please enter new Username.")
-                    {
-                        Toast.MakeText(this, "Please use another mobile number", ToastLength.Short).Show();
-                        return;
-                    }
-                    Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
-                    return;
+                    e.PrintStackTrace();
                 }
                 Toast.MakeText(this, "Something went wrong", ToastLength.Short).Show();
             };

@@ -44,30 +44,37 @@ namespace BubbleTea.AllActivities
                     Toast.MakeText(this, "Something went wrong", ToastLength.Short).Show();
                     return;
                 }
-                JSONObject jsonResponse = new JSONObject(result);
-                string flag = jsonResponse.GetString("flag");
-                if (flag == "0")
+                try
                 {
+                    JSONObject jsonResponse = new JSONObject(result);
+                    string flag = jsonResponse.GetString("flag");
+                    if (flag == "0")
+                    {
 
-                    Utility.UsrReferal = jsonResponse.GetString("mUsrReferal");
-                    Utility.UserId = jsonResponse.GetString("mUsr");
-                    Utility.UserName = ETUserName.Text.ToString();
-                    Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
-                    var userName = ETUserName.Text.ToString();
-                    sm = new SessionLogin(this);
-                    sm.setSavedPassword(ETPass.Text.ToString());
-                    sm.setSavedUserName(ETUserName.Text.ToString());
-                    sm.setSavedUserId(jsonResponse.GetString("mUsr"));
-                    sm.setUserLoggedIn(true);
-                    sm.setKEY_Referral(Utility.UsrReferal);
-                    StartActivity(typeof(MainActivity));
-                    Finish();
-                    return;
+                        Utility.UsrReferal = jsonResponse.GetString("mUsrReferal");
+                        Utility.UserId = jsonResponse.GetString("mUsr");
+                        Utility.UserName = ETUserName.Text.ToString();
+                        Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
+                        var userName = ETUserName.Text.ToString();
+                        sm = new SessionLogin(this);
+                        sm.setSavedPassword(ETPass.Text.ToString());
+                        sm.setSavedUserName(ETUserName.Text.ToString());
+                        sm.setSavedUserId(jsonResponse.GetString("mUsr"));
+                        sm.setUserLoggedIn(true);
+                        sm.setKEY_Referral(Utility.UsrReferal);
+                        StartActivity(typeof(MainActivity));
+                        Finish();
+                        return;
+                    }
+                    if (flag == "1")
+                    {
+                        Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
+                        return;
+                    }
                 }
-                if (flag == "1")
+                catch (JSONException e)
                 {
-                    Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
-                    return;
+                    e.PrintStackTrace();
                 }
                 Toast.MakeText(this, "Something went wrong", ToastLength.Short).Show();
             };

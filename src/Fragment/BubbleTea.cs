@@ -371,25 +371,32 @@ namespace BubbleTea.Fragment
             json.Put("mUsrReferal", referalcode.Text.Trim());
             string bb = Utility.GetAPIData(url, json);
 
-            JSONObject jObject = new JSONObject(bb);
-
-            String CountFalg = jObject.GetString("flag");
-            // Flag "0" means accepted and the code is saved; "1" shows the server's message
-            // without saving; any other flag shows a generic error.
-            if (CountFalg == "0")
+            try
             {
-                // The accepted code is kept both in memory and in preferences, and the preferences
-                // copy is what prefills the field next time.
-                Utility.UsrReferal = referalcode.Text.Trim();
+                JSONObject jObject = new JSONObject(bb);
 
-                Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
-                sm.setKEY_Referral(referalcode.Text.Trim());
+                String CountFalg = jObject.GetString("flag");
+                // Flag "0" means accepted and the code is saved; "1" shows the server's message
+                // without saving; any other flag shows a generic error.
+                if (CountFalg == "0")
+                {
+                    // The accepted code is kept both in memory and in preferences, and the preferences
+                    // copy is what prefills the field next time.
+                    Utility.UsrReferal = referalcode.Text.Trim();
+
+                    Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
+                    sm.setKEY_Referral(referalcode.Text.Trim());
+                }
+                else if (CountFalg == "1")
+                {
+                    Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
+                }
+                else
+                {
+                    Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
+                }
             }
-            else if (CountFalg == "1")
-            {
-                Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
-            }
-            else
+            catch (JSONException)
             {
                 Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
             }
