@@ -19,12 +19,16 @@ namespace BubbleTea
         const string TAG = "FB_AUDIENCE_NETWORK";
         public static InterstitialAd aaaa;
         /// <summary>
-        /// Each call replaces the static aaaa with a new ad for placement Utility.str_full and
-        /// starts loading it. OnAdLoaded then shows it.
+        /// Each call destroys the ad in the static aaaa, replaces it with a new ad for placement
+        /// Utility.str_full and starts loading it. OnAdLoaded then shows it.
         /// </summary>
         public static void loadInterstitialAd()
         {
             string placementId = Utility.str_full;
+            if (aaaa != null)
+            {
+                aaaa.Destroy();
+            }
             aaaa = new InterstitialAd(Utility.con, placementId);
             fbadlistener listener = new fbadlistener();
             aaaa.SetAdListener(listener);

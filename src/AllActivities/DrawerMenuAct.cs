@@ -249,7 +249,7 @@ namespace BubbleTea.AllActivities
             };
             No.Click += (a, b) =>
             {
-                dialog.Hide();
+                dialog.Dismiss();
             };
         }
     }

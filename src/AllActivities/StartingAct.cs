@@ -36,7 +36,7 @@ namespace BubbleTea.AllActivities
         private void getdeviceid()
         {
             TelephonyManager telephonyManager = (TelephonyManager)GetSystemService(Context.TelephonyService);
-            Utility.IMEI = telephonyManager.GetDeviceId(0);
+            Utility.IMEI = (int)Android.OS.Build.VERSION.SdkInt >= 23 ? telephonyManager.GetDeviceId(0) : telephonyManager.DeviceId;
             StartActivity(typeof(MainActivity));
         }
 
@@ -46,7 +46,10 @@ namespace BubbleTea.AllActivities
             {
                 Toast.MakeText(this, "Allow require permission first", ToastLength.Long).Show();
                 const int requestPhoneId = 0;
-                RequestPermissions(new[] { Android.Manifest.Permission.ReadPhoneState }, requestPhoneId);
+                if (ShouldShowRequestPermissionRationale(Android.Manifest.Permission.ReadPhoneState))
+                {
+                    RequestPermissions(new[] { Android.Manifest.Permission.ReadPhoneState }, requestPhoneId);
+                }
             }
             else
             {

@@ -43,6 +43,7 @@ namespace Xamarin.Facebook.Ads
         public void SetAdListener(IAdListener adListener) => listener = adListener;
         public void LoadAd() => Device.Current.Post(() => listener?.OnAdLoaded(this));
         public void Show() => Device.Current.Notices.Add("interstitial ad: " + placementId);
+        public void Destroy() => listener = null;
     }
 
     /// <summary>A banner: the phone's screen shows it as its placement id.</summary>

@@ -63,6 +63,8 @@ namespace Android.App
         public void Finish() => Device.Current.Finish(this);
         public void FinishAffinity() => Device.Current.Finish(null);
         public void RequestPermissions(string[] permissions, int requestCode) => Device.Current.Ask(this, permissions, requestCode);
+        /// <summary>The stand-in phone offers no "don't ask again": a permission not granted may always be asked for again.</summary>
+        public bool ShouldShowRequestPermissionRationale(string permission) => CheckSelfPermission(permission) != Permission.Granted;
     }
 
     public class Fragment : Java.Lang.Object
@@ -123,7 +125,7 @@ namespace Android.App
         internal bool Cancelable;
         public void Show() => Device.Current.Dialog = this;
 
-        public void Hide()
+        public void Dismiss()
         {
             if (Device.Current.Dialog == this) Device.Current.Dialog = null;
         }

@@ -187,5 +187,6 @@ namespace Android.Telephony
     public class TelephonyManager : Java.Lang.Object
     {
         public string GetDeviceId(int slotIndex) => Device.DeviceId;
+        public string DeviceId => Device.DeviceId;
     }
 }

@@ -85,7 +85,7 @@ namespace Android
                 case "menu":
                     return $"no menu item {name} on the screen\n";
                 case "back" when Dialog != null:
-                    if (Dialog.Cancelable) Dialog.Hide();
+                    if (Dialog.Cancelable) Dialog.Dismiss();
                     break;
                 case "back":
                     Post(stack[^1].OnBackPressed);
