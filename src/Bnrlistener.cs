@@ -18,7 +18,7 @@ namespace BubbleTea
     class Bnrlistener : AbstractAdListener, IAdListener
     {
         const string TAG = "FB_AUDIENCE_NETWORK";
-        public static InterstitialAd aaaa;
+        public static InterstitialAd interstitialAd;
         public void OnInterstitialDismissed(IAd ad)
         {
             Log.Debug(TAG, "Interstitial Ad Dismissed");

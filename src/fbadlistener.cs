@@ -17,22 +17,22 @@ namespace BubbleTea
     class fbadlistener : AbstractAdListener, IInterstitialAdListener, IAdListener
     {
         const string TAG = "FB_AUDIENCE_NETWORK";
-        public static InterstitialAd aaaa;
+        public static InterstitialAd interstitialAd;
         /// <summary>
-        /// Each call destroys the ad in the static aaaa, replaces it with a new ad for placement
-        /// Utility.str_full and starts loading it. OnAdLoaded then shows it.
+        /// Each call destroys the ad in the static interstitialAd, replaces it with a new ad for
+        /// placement Utility.str_full and starts loading it. OnAdLoaded then shows it.
         /// </summary>
         public static void loadInterstitialAd()
         {
             string placementId = Utility.str_full;
-            if (aaaa != null)
+            if (interstitialAd != null)
             {
-                aaaa.Destroy();
+                interstitialAd.Destroy();
             }
-            aaaa = new InterstitialAd(Utility.con, placementId);
+            interstitialAd = new InterstitialAd(Utility.con, placementId);
             fbadlistener listener = new fbadlistener();
-            aaaa.SetAdListener(listener);
-            aaaa.LoadAd();
+            interstitialAd.SetAdListener(listener);
+            interstitialAd.LoadAd();
         }
 
         public void OnInterstitialDismissed(IAd ad)
@@ -51,11 +51,11 @@ namespace BubbleTea
             // Any exception from showing is swallowed, so a failed display does not stop the app.
             try
             {
-                // Shows whatever aaaa holds now, which is the most recently created ad and not
-                // necessarily the ad passed in.
-                if (aaaa != null)
+                // Shows whatever interstitialAd holds now, which is the most recently created ad and
+                // not necessarily the ad passed in.
+                if (interstitialAd != null)
                 {
-                    aaaa.Show();
+                    interstitialAd.Show();
                 }
 
                 Log.Debug(TAG, "Interstitial Ad Loaded");

@@ -23,7 +23,7 @@ namespace BubbleTea.AllActivities
         DrawerLayout DLayout;
         NavigationView NavView;
         SessionLogin sm;
-        public static InterstitialAd aaaa;
+        public static InterstitialAd interstitialAd;
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
