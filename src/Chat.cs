@@ -54,12 +54,12 @@ namespace BubbleTea
 
                     try
                     {
-                        JSONObject job = new JSONObject(data);
+                        JSONObject jObject = new JSONObject(data);
 
                         // Unlike SetValue, this reply is read without a Has check, so GetString throws
                         // JSONException when "flag" is absent, and the catch below shows a generic
                         // error. "01" and "1" are errors; any other value counts as success.
-                        string check = job.GetString("flag");
+                        string check = jObject.GetString("flag");
                         if (check == "01")
                         {
                             Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
@@ -68,7 +68,7 @@ namespace BubbleTea
                         }
                         else if (check == "1")
                         {
-                            Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                            Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
                             return;
 
                         }
@@ -119,12 +119,12 @@ namespace BubbleTea
 
             try
             {
-                JSONObject job = new JSONObject(data);
+                JSONObject jObject = new JSONObject(data);
                 // A reply carrying a flag is a status reply and is never read as history. Flags other
                 // than "01" or "1" show nothing.
-                if (job.Has("flag"))
+                if (jObject.Has("flag"))
                 {
-                    string check = job.GetString("flag");
+                    string check = jObject.GetString("flag");
                     if (check == "01")
                     {
                         Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
@@ -133,7 +133,7 @@ namespace BubbleTea
                     }
                     else if (check == "1")
                     {
-                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                        Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
                         return;
 
                     }
@@ -144,19 +144,19 @@ namespace BubbleTea
                     // before the failure stay in the list.
                     try
                     {
-                        JSONArray invArray = job.GetJSONArray("ChatHistoryList");
-                        if (invArray != null)
+                        JSONArray jArray = jObject.GetJSONArray("ChatHistoryList");
+                        if (jArray != null)
                         {
 
-                            for (int i = 0; i < invArray.Length(); i++)
+                            for (int i = 0; i < jArray.Length(); i++)
                             {
-                                JSONObject invObj = invArray.GetJSONObject(i);
-                                BubbleTea.Model.ChatModel jk = new BubbleTea.Model.ChatModel();
-                                jk.txtFrom = invObj.GetString("txtFrom");
-                                jk.txtTo = invObj.GetString("txtTo");
-                                jk.txt = invObj.GetString("txt");
-                                jk.txttime = invObj.GetString("txttime");
-                                Chatlist.Add(jk);
+                                JSONObject jOItem = jArray.GetJSONObject(i);
+                                BubbleTea.Model.ChatModel model = new BubbleTea.Model.ChatModel();
+                                model.txtFrom = jOItem.GetString("txtFrom");
+                                model.txtTo = jOItem.GetString("txtTo");
+                                model.txt = jOItem.GetString("txt");
+                                model.txttime = jOItem.GetString("txttime");
+                                Chatlist.Add(model);
                             }
 
                         }

@@ -75,13 +75,13 @@ namespace BubbleTea
 
             try
             {
-                JSONObject job = new JSONObject(data);
+                JSONObject jObject = new JSONObject(data);
                 // A reply without a flag shows nothing. "01" is a generic failure and "1" shows the
                 // server's info text. Any other flag is treated as success, and its info text is shown
                 // for longer.
-                if (job.Has("flag"))
+                if (jObject.Has("flag"))
                 {
-                    string check = job.GetString("flag");
+                    string check = jObject.GetString("flag");
                     if (check == "01")
                     {
                         Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Long).Show();
@@ -90,13 +90,13 @@ namespace BubbleTea
                     }
                     else if (check == "1")
                     {
-                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                        Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
                         return;
 
                     }
                     else
                     {
-                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Long).Show();
+                        Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Long).Show();
                     }
                 }
             }

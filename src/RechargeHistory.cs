@@ -54,12 +54,12 @@ namespace BubbleTea
 
             try
             {
-                JSONObject job = new JSONObject(data);
+                JSONObject jObject = new JSONObject(data);
                 // A reply carrying a flag is a status reply and is never read as a list. Flags other
                 // than "01" or "1" leave the list empty.
-                if (job.Has("flag"))
+                if (jObject.Has("flag"))
                 {
-                    string check = job.GetString("flag");
+                    string check = jObject.GetString("flag");
                     if (check == "01")
                     {
                         Toast.MakeText(Utility.con, "Something went wrong", ToastLength.Short).Show();
@@ -68,7 +68,7 @@ namespace BubbleTea
                     }
                     else if (check == "1")
                     {
-                        Toast.MakeText(Utility.con, job.GetString("info"), ToastLength.Short).Show();
+                        Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
                         return;
 
                     }
@@ -79,32 +79,32 @@ namespace BubbleTea
                     // failure stay in the list.
                     try
                     {
-                        JSONArray invArray = job.GetJSONArray("WdAppealList");
-                        if (invArray != null)
+                        JSONArray jArray = jObject.GetJSONArray("WdAppealList");
+                        if (jArray != null)
                         {
 
-                            for (int i = 0; i < invArray.Length(); i++)
+                            for (int i = 0; i < jArray.Length(); i++)
                             {
-                                JSONObject invObj = invArray.GetJSONObject(i);
-                                BubbleTea.Model.PaytmModel jk = new BubbleTea.Model.PaytmModel();
+                                JSONObject jOItem = jArray.GetJSONObject(i);
+                                BubbleTea.Model.PaytmModel model = new BubbleTea.Model.PaytmModel();
                                 // Only the exact string "false" means not given. Any other value, such
                                 // as "False" or "", is treated as given.
-                                if (invObj.GetString("IsGiven") == "false")
+                                if (jOItem.GetString("IsGiven") == "false")
                                 {
-                                    jk.IsGiven = false;
+                                    model.IsGiven = false;
                                 }
                                 else
                                 {
-                                    jk.IsGiven = true;
+                                    model.IsGiven = true;
                                 }
-                                jk.No = invObj.GetString("No");
+                                model.No = jOItem.GetString("No");
                                 // Parsed with the invariant culture, as the server writes it. A
                                 // non-numeric amount throws FormatException, which the JSONException
                                 // handler below does not catch.
-                                jk.ReqstAmt = Convert.ToDecimal(invObj.GetString("ReqstAmt"), CultureInfo.InvariantCulture);
-                                jk.OpName = invObj.GetString("OpName");
-                                jk.Date = invObj.GetString("Date");
-                                historylist.Add(jk);
+                                model.ReqstAmt = Convert.ToDecimal(jOItem.GetString("ReqstAmt"), CultureInfo.InvariantCulture);
+                                model.OpName = jOItem.GetString("OpName");
+                                model.Date = jOItem.GetString("Date");
+                                historylist.Add(model);
                             }
 
                         }

@@ -232,15 +232,15 @@ namespace BubbleTea.AllActivities
 
         public override void OnBackPressed()
         {
-            LayoutInflater inflaternew = GetSystemService(LayoutInflaterService).JavaCast<LayoutInflater>();
-            View dialoguiew = inflaternew.Inflate(Resource.Layout.ExitPopup, null);
-            Android.App.AlertDialog.Builder alertdialoge = new Android.App.AlertDialog.Builder(this);
+            LayoutInflater inflater = GetSystemService(LayoutInflaterService).JavaCast<LayoutInflater>();
+            View dialogView = inflater.Inflate(Resource.Layout.ExitPopup, null);
+            Android.App.AlertDialog.Builder builder = new Android.App.AlertDialog.Builder(this);
 
-            Button No = (Button)dialoguiew.FindViewById(Resource.Id.no);
-            Button Yes = (Button)dialoguiew.FindViewById(Resource.Id.yes);
-            alertdialoge.SetView(dialoguiew);
-            alertdialoge.SetCancelable(false);
-            Android.App.AlertDialog dialog = alertdialoge.Create();
+            Button No = (Button)dialogView.FindViewById(Resource.Id.no);
+            Button Yes = (Button)dialogView.FindViewById(Resource.Id.yes);
+            builder.SetView(dialogView);
+            builder.SetCancelable(false);
+            Android.App.AlertDialog dialog = builder.Create();
             dialog.Show();
             Yes.Click += (a, b) =>
             {

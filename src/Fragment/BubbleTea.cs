@@ -48,11 +48,11 @@ namespace BubbleTea.Fragment
 
             JSONObject json = new JSONObject();
             json.Put("mUsr", sm.getSavedUserId());
-            String bb = Utility.GetAPIData(url, json);
+            String result = Utility.GetAPIData(url, json);
 
             // GetAPIData returns the body directly, so the view is only returned after the request
             // has finished.
-            Display(bb);
+            Display(result);
             fbadlistener.loadInterstitialAd();
             return view;
         }
@@ -108,8 +108,8 @@ namespace BubbleTea.Fragment
             sm = new SessionLogin(Utility.con);
             JSONObject json = new JSONObject();
             json.Put("mUsr", sm.getSavedUserId());
-            string bb = Utility.GetAPIData(url, json);
-            ParseAndDisplay(bb);
+            string result = Utility.GetAPIData(url, json);
+            ParseAndDisplay(result);
 
             // The adapter keeps a reference to the list and is never notified of changes, so the
             // list must be filled before this point.
@@ -140,10 +140,9 @@ namespace BubbleTea.Fragment
                         JSONObject jOItem = jArray.GetJSONObject(i);
                         ListModel model = new ListModel();
 
-                        // ChildCount holds the "mUsr" value; NetworkAdapter shows it in the
-                        // netandname view.
-                        model.ChildCount = jOItem.GetString("mUsr");
-                        model.ChaildName = jOItem.GetString("mUsrName");
+                        // NetworkAdapter shows ChildId, the "mUsr" value, in the netandname view.
+                        model.ChildId = jOItem.GetString("mUsr");
+                        model.ChildName = jOItem.GetString("mUsrName");
                         model.child = jOItem.GetString("child");
 
                         networklist.Add(model);
@@ -176,8 +175,8 @@ namespace BubbleTea.Fragment
 
             string url = Utility.API_URL + "Notifications";
             // Notifications are requested without a user id, unlike EarnData and ChildTree.
-            string bb = Utility.GetAPIData(url, null);
-            ParseAndDisplay(bb);
+            string result = Utility.GetAPIData(url, null);
+            ParseAndDisplay(result);
 
             NewsAdapter adapter = new NewsAdapter(NewsList, Activity);
             GridView gv = (GridView)v.FindViewById<GridView>(Resource.Id.lstnotification);
@@ -230,8 +229,8 @@ namespace BubbleTea.Fragment
             TaskList = new List<TaskList>();
 
             string url = Utility.API_URL + "Tasklist";  
-            string bb = Utility.GetAPIData(url, null);
-            ParseAndDisplay(bb);
+            string result = Utility.GetAPIData(url, null);
+            ParseAndDisplay(result);
 
             TaskAdapter adapter = new TaskAdapter(TaskList, Activity);
             GridView gv = (GridView)v.FindViewById<GridView>(Resource.Id.lstnotification);
@@ -369,16 +368,16 @@ namespace BubbleTea.Fragment
             JSONObject json = new JSONObject();
             json.Put("mUsr", sm.getSavedUserId());
             json.Put("mUsrReferal", referalcode.Text.Trim());
-            string bb = Utility.GetAPIData(url, json);
+            string result = Utility.GetAPIData(url, json);
 
             try
             {
-                JSONObject jObject = new JSONObject(bb);
+                JSONObject jObject = new JSONObject(result);
 
-                String CountFalg = jObject.GetString("flag");
+                String flag = jObject.GetString("flag");
                 // Flag "0" means accepted and the code is saved; "1" shows the server's message
                 // without saving; any other flag shows a generic error.
-                if (CountFalg == "0")
+                if (flag == "0")
                 {
                     // The accepted code is kept both in memory and in preferences, and the preferences
                     // copy is what prefills the field next time.
@@ -387,7 +386,7 @@ namespace BubbleTea.Fragment
                     Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
                     sm.setKEY_Referral(referalcode.Text.Trim());
                 }
-                else if (CountFalg == "1")
+                else if (flag == "1")
                 {
                     Toast.MakeText(Utility.con, jObject.GetString("info"), ToastLength.Short).Show();
                 }
@@ -415,13 +414,13 @@ namespace BubbleTea.Adapter
 
 
         Context context;
-        private List<ChatModel> _catList;
+        private List<ChatModel> _chatList;
         private Activity _activity;
 
-        public ChatAdapter(Context context, List<ChatModel> catList, Activity activity)
+        public ChatAdapter(Context context, List<ChatModel> chatList, Activity activity)
         {
             this.context = context;
-            _catList = catList;
+            _chatList = chatList;
             _activity = activity;
 
         }
@@ -444,7 +443,7 @@ namespace BubbleTea.Adapter
             view = inflator.Inflate(Resource.Layout.Chatitems1, parent, false);
             var relmain = view.FindViewById<LinearLayout>(Resource.Id.llmain1);
             var rltxt = view.FindViewById<LinearLayout>(Resource.Id.ll1);
-            var txtFrom = _catList[position].txtFrom;
+            var txtFrom = _chatList[position].txtFrom;
             // Only the exact sender "Admin" gets the second layout; any other value, including
             // null, is drawn as the user's own message.
             if (txtFrom == "Admin")
@@ -456,12 +455,12 @@ namespace BubbleTea.Adapter
                 var backtxt = view.FindViewById<TextView>(Resource.Id.txt2);
                 var txtime = view.FindViewById<TextView>(Resource.Id.txttime2);
 
-                backtxt.Text = _catList[position].txt;
+                backtxt.Text = _chatList[position].txt;
 
                 // The time text must match day-month-year with a 12-hour clock and an AM/PM
                 // marker, or ParseExact throws FormatException. A null provider means the current
                 // culture's AM/PM designators are expected. Only the time part is shown.
-                var parseDate = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", null);
+                var parseDate = DateTime.ParseExact(_chatList[position].txttime, "dd-MM-yyyy hh:mm tt", null);
                 txtime.Text = parseDate.ToString("hh:mm tt");
             }
             else
@@ -472,8 +471,8 @@ namespace BubbleTea.Adapter
                 var backtxt = view.FindViewById<TextView>(Resource.Id.txt);
                 var txtime = view.FindViewById<TextView>(Resource.Id.txttime);
 
-                backtxt.Text = _catList[position].txt;
-                var parseDate = DateTime.ParseExact(_catList[position].txttime, "dd-MM-yyyy hh:mm tt", null);
+                backtxt.Text = _chatList[position].txt;
+                var parseDate = DateTime.ParseExact(_chatList[position].txttime, "dd-MM-yyyy hh:mm tt", null);
 
 
                 txtime.Text = parseDate.ToString("hh:mm tt");
@@ -488,7 +487,7 @@ namespace BubbleTea.Adapter
             {
                 // The list is shared by reference, so the count follows whatever the owner has
                 // added.
-                return _catList.Count;
+                return _chatList.Count;
             }
         }
     }
@@ -534,11 +533,11 @@ namespace BubbleTea.Adapter
 
             TextView txtchild = view.FindViewById<TextView>(Resource.Id.emailadd);
             TextView txtname = view.FindViewById<TextView>(Resource.Id.contact);
-            TextView txtDate = view.FindViewById<TextView>(Resource.Id.netandname);
+            TextView txtId = view.FindViewById<TextView>(Resource.Id.netandname);
             // The view ids do not match their contents: netandname shows the mUsr value, contact
             // the name and emailadd the child field.
-            txtDate.Text = _networkList[position].ChildCount;
-            txtname.Text = _networkList[position].ChaildName;
+            txtId.Text = _networkList[position].ChildId;
+            txtname.Text = _networkList[position].ChildName;
             txtchild.Text = _networkList[position].child;
 
             return view;
@@ -559,13 +558,13 @@ namespace BubbleTea.Adapter
     class NewsAdapter : BaseAdapter
     {
         Context context;
-        private List<string> _catList;
+        private List<string> _newsList;
         private Activity _activity;
 
-        public NewsAdapter(List<string> catList, Activity activity)
+        public NewsAdapter(List<string> newsList, Activity activity)
         {
             context = activity;
-            _catList = catList;
+            _newsList = newsList;
             _activity = activity;
 
         }
@@ -587,7 +586,7 @@ namespace BubbleTea.Adapter
 
             var txtname = view.FindViewById<TextView>(Resource.Id.txtnews);
 
-            txtname.Text = _catList[position];
+            txtname.Text = _newsList[position];
 
             
 
@@ -598,7 +597,7 @@ namespace BubbleTea.Adapter
         {
             get
             {
-                return _catList.Count;
+                return _newsList.Count;
             }
         }
     }
@@ -613,13 +612,13 @@ namespace BubbleTea.Adapter
 
 
         Context context;
-        private List<PaytmModel> _catList;
+        private List<PaytmModel> _historyList;
         private Activity _activity;
 
-        public PaytmHistoryAdapter(Context context, List<PaytmModel> catList, Activity activity)
+        public PaytmHistoryAdapter(Context context, List<PaytmModel> historyList, Activity activity)
         {
             this.context = context;
-            _catList = catList;
+            _historyList = historyList;
             _activity = activity;
 
         }
@@ -644,13 +643,13 @@ namespace BubbleTea.Adapter
             var txt2 = view.FindViewById<TextView>(Resource.Id.txt2);
             var txt4 = view.FindViewById<TextView>(Resource.Id.txt4);
             var txt5 = view.FindViewById<TextView>(Resource.Id.txt5);
-            var book = _catList[position].IsGiven;
-            var day1 = _catList[position].Date;
+            var isGiven = _historyList[position].IsGiven;
+            var date = _historyList[position].Date;
             // The date is parsed before the status is set, so a date in the wrong format throws
             // before the row is filled.
-            var parseDate = DateTime.ParseExact(day1, "dd-MM-yyyy hh:mm tt", null);
+            var parseDate = DateTime.ParseExact(date, "dd-MM-yyyy hh:mm tt", null);
             // Anything other than true shows Pending.
-            if (book == true)
+            if (isGiven == true)
             {
                 txt4.Text = "Success";
             }
@@ -665,8 +664,8 @@ namespace BubbleTea.Adapter
 
             // The amount gets a rupee sign and a space, e.g. a value that formats as 50 shows "₹
             // 50".
-            txt1.Text = "₹ " + _catList[position].ReqstAmt.ToString();
-            txt2.Text = _catList[position].No;
+            txt1.Text = "₹ " + _historyList[position].ReqstAmt.ToString();
+            txt2.Text = _historyList[position].No;
             return view;
         }
 
@@ -674,7 +673,7 @@ namespace BubbleTea.Adapter
         {
             get
             {
-                return _catList.Count;
+                return _historyList.Count;
             }
         }
     }
@@ -690,10 +689,10 @@ namespace BubbleTea.Adapter
         private List<TaskList> _taskList;
         private Activity _activity;
 
-        public TaskAdapter(List<TaskList> catList, Activity activity)
+        public TaskAdapter(List<TaskList> taskList, Activity activity)
         {
             context = activity;
-            _taskList = catList;
+            _taskList = taskList;
             _activity = activity;
 
         }

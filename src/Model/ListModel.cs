@@ -2,8 +2,8 @@ namespace BubbleTea.Model
 {
 	public class ListModel
     {
-        public string ChildCount { get; set; }
-        public string ChaildName { get; set; }
+        public string ChildId { get; set; }
+        public string ChildName { get; set; }
         public string child { get; set; }
     }
 }
