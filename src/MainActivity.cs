@@ -38,11 +38,10 @@ namespace BubbleTea
 
                 if (sl.isUserLogin() == true)
                 {
-                    SessionLogin sm = new SessionLogin(this);
                     // The saved id and referral are copied into Utility before the drawer menu
                     // starts.
-                    Utility.UserId = sm.getSavedUserId();
-                    Utility.UsrReferal = sm.getKEY_Referral();
+                    Utility.UserId = sl.getSavedUserId();
+                    Utility.UsrReferal = sl.getKEY_Referral();
                     Utility.GetToken();
 
                     StartActivity(typeof(BubbleTea.AllActivities.DrawerMenuAct));

@@ -51,8 +51,7 @@ namespace BubbleTea
                 {
                     SessionToken st = new SessionToken(con);
                     string responseText = "";
-                    string urlRecieved = url;
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(urlRecieved);
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 
                     request.ContentType = "application/json";
                     request.Method = "POST";
@@ -77,8 +76,7 @@ namespace BubbleTea
                 }
                 catch (Exception e)
                 {
-                    string responseText = String.Empty;
-                    return responseText;
+                    return String.Empty;
                 }
             }
             else
@@ -93,8 +91,7 @@ namespace BubbleTea
                 {
                     SessionToken st = new SessionToken(con);
                     string responseText = "";
-                    string urlRecieved = url;
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(urlRecieved);
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                     request.ContentType = "application/json";
                     request.Method = "POST";
                     request.UserAgent = "dalvik";
@@ -113,8 +110,7 @@ namespace BubbleTea
                 }
                 catch (Exception e)
                 {
-                    string responseText = String.Empty;
-                    return responseText;
+                    return String.Empty;
                 }
             }
             else
@@ -204,7 +200,7 @@ namespace BubbleTea
             SessionLogin sm = new SessionLogin(con);
 
             string s1 = Key;
-            string s2 = RandomString((Key).Length);
+            string s2 = RandomString(Key.Length);
             string key = String.Concat(s1.Zip(s2, (a, b) => new[] { a, b })
                     .SelectMany(c => c)) +
                 (s1.Length > s2.Length ? s1.Substring(s2.Length) :
@@ -220,7 +216,7 @@ namespace BubbleTea
             try
             {
                 JSONObject jsonResponse2 = new JSONObject(result2);
-                if ((jsonResponse2.Has("flag")) && ((string)jsonResponse2.GetString("flag")) == "Yes")
+                if ((jsonResponse2.Has("flag")) && jsonResponse2.GetString("flag") == "Yes")
                 {
                     st.setRandomKey(key);
 

@@ -29,8 +29,7 @@ namespace BubbleTea.AllActivities
                 var Password = FindViewById<EditText>(Resource.Id.Password);
                 var CPassword = FindViewById<EditText>(Resource.Id.CPassword);
 
-                bool isValidMobileno = isValidMobile(UserMobileNo.Text);
-                if (!isValidMobileno)
+                if (!isValidMobile(UserMobileNo.Text))
                 {
                     Toast.MakeText(this, "Mobilenumber is not valid", ToastLength.Short).Show();
                     return;
@@ -45,7 +44,6 @@ namespace BubbleTea.AllActivities
                     Toast.MakeText(this, "Password does not Match", ToastLength.Long).Show();
                     return;
                 }
-                string MobileNo = UserMobileNo.Text.Trim();
                 string url = Utility.API_URL + "SignUp";
                 JSONObject json = new JSONObject();
                 json.Put("mUsrImei", Utility.IMEI);
@@ -75,7 +73,7 @@ namespace BubbleTea.AllActivities
                     }
                     if (flag == "1")
                     {
-                        string info = jsonResponse.GetString("info").ToString();
+                        string info = jsonResponse.GetString("info");
                         if (info == "Parent is not Available.")
                         {
                             Toast.MakeText(this, "Referal code is not valid", ToastLength.Short).Show();

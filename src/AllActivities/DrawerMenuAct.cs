@@ -30,8 +30,7 @@ namespace BubbleTea.AllActivities
             SetContentView(Resource.Layout.DrawerMenuAct);
             Window.AddFlags(WindowManagerFlags.Fullscreen);
             Utility.con = this;
-            Android.App.Fragment fragment = null;
-            fragment = new NewsFragment();
+            Android.App.Fragment fragment = new NewsFragment();
             Java.Lang.Class frgmntClass = null;
 
             try
@@ -218,7 +217,7 @@ namespace BubbleTea.AllActivities
             bool result = false;
             try
             {
-                var myUri = Android.Net.Uri.Parse(uri.ToString());
+                var myUri = Android.Net.Uri.Parse(uri);
                 var myIntent = new Intent(Intent.ActionView, myUri);
                 StartActivity(myIntent);
                 result = true;
@@ -244,8 +243,7 @@ namespace BubbleTea.AllActivities
             dialog.Show();
             Yes.Click += (a, b) =>
             {
-                Activity act = this;
-                act.FinishAffinity();
+                FinishAffinity();
             };
             No.Click += (a, b) =>
             {

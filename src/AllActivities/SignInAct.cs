@@ -53,12 +53,11 @@ namespace BubbleTea.AllActivities
 
                         Utility.UsrReferal = jsonResponse.GetString("mUsrReferal");
                         Utility.UserId = jsonResponse.GetString("mUsr");
-                        Utility.UserName = ETUserName.Text.ToString();
+                        Utility.UserName = ETUserName.Text;
                         Toast.MakeText(this, jsonResponse.GetString("info"), ToastLength.Short).Show();
-                        var userName = ETUserName.Text.ToString();
                         sm = new SessionLogin(this);
-                        sm.setSavedPassword(ETPass.Text.ToString());
-                        sm.setSavedUserName(ETUserName.Text.ToString());
+                        sm.setSavedPassword(ETPass.Text);
+                        sm.setSavedUserName(ETUserName.Text);
                         sm.setSavedUserId(jsonResponse.GetString("mUsr"));
                         sm.setUserLoggedIn(true);
                         sm.setKEY_Referral(Utility.UsrReferal);

@@ -16,7 +16,7 @@ namespace BubbleTea.AllActivities
         {
             base.OnCreate(savedInstanceState); 
             Utility.con = this;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 if (CheckSelfPermission(Android.Manifest.Permission.ReadPhoneState) != Android.Content.PM.Permission.Granted)
                 {
@@ -36,7 +36,7 @@ namespace BubbleTea.AllActivities
         private void getdeviceid()
         {
             TelephonyManager telephonyManager = (TelephonyManager)GetSystemService(Context.TelephonyService);
-            Utility.IMEI = (int)Android.OS.Build.VERSION.SdkInt >= 23 ? telephonyManager.GetDeviceId(0) : telephonyManager.DeviceId;
+            Utility.IMEI = Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M ? telephonyManager.GetDeviceId(0) : telephonyManager.DeviceId;
             StartActivity(typeof(MainActivity));
         }
 
@@ -59,8 +59,7 @@ namespace BubbleTea.AllActivities
 
         public override void OnBackPressed()
         {
-            Activity activity = this;
-            activity.FinishAffinity();
+            FinishAffinity();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace BubbleTea.Fragment
             adView = Utility.CallBanner(Utility.con);
             lnr.AddView(adView);
 
-            p1.Alpha = (float)0.5;
+            p1.Alpha = 0.5f;
             p1.Click += delegate
             {
             };
@@ -96,7 +96,7 @@ namespace BubbleTea.Fragment
             LinearLayout lnr = view.FindViewById<LinearLayout>(Resource.Id.lnr);
             AdView adView = Utility.CallBanner(Utility.con);
             lnr.AddView(adView);
-            p1.Alpha = (float)0.5;
+            p1.Alpha = 0.5f;
             p1.Click += delegate
             {
             };
@@ -115,7 +115,7 @@ namespace BubbleTea.Fragment
             // list must be filled before this point.
             NetworkAdapter adapter = new NetworkAdapter(networklist, Activity);
 
-            GridView gv = (GridView)view.FindViewById<GridView>(Resource.Id.lstnotification);
+            GridView gv = view.FindViewById<GridView>(Resource.Id.lstnotification);
             // With a single column the GridView behaves like a plain list.
             gv.NumColumns = 1;
             gv.Adapter = adapter;
@@ -179,7 +179,7 @@ namespace BubbleTea.Fragment
             ParseAndDisplay(result);
 
             NewsAdapter adapter = new NewsAdapter(NewsList, Activity);
-            GridView gv = (GridView)v.FindViewById<GridView>(Resource.Id.lstnotification);
+            GridView gv = v.FindViewById<GridView>(Resource.Id.lstnotification);
             gv.Adapter = adapter;
 
             return v;
@@ -233,7 +233,7 @@ namespace BubbleTea.Fragment
             ParseAndDisplay(result);
 
             TaskAdapter adapter = new TaskAdapter(TaskList, Activity);
-            GridView gv = (GridView)v.FindViewById<GridView>(Resource.Id.lstnotification);
+            GridView gv = v.FindViewById<GridView>(Resource.Id.lstnotification);
             gv.Adapter = adapter;
             gv.ItemClick += delegate (object sender, AdapterView.ItemClickEventArgs e)
             {
@@ -312,7 +312,7 @@ namespace BubbleTea.Fragment
             bool hasAppLaunched = false;
             try
             {
-                var url = Android.Net.Uri.Parse(uri.ToString());
+                var url = Android.Net.Uri.Parse(uri);
                 Intent intent = new Intent(Intent.ActionView, url);
                 StartActivity(intent);
                 hasAppLaunched = true;
@@ -772,8 +772,8 @@ namespace BubbleTea.Class
         public SessionLogin(Context context)
         {
             this.context = context;
-            // Mode 0 is the private mode, so only this app can read the file.
-            pref = this.context.GetSharedPreferences(PREF_NAME, 0);
+            // Private mode, so only this app can read the file.
+            pref = this.context.GetSharedPreferences(PREF_NAME, FileCreationMode.Private);
             // One editor is created per instance and reused by every setter.
             editor = pref.Edit();
         }
@@ -913,7 +913,7 @@ namespace BubbleTea.Class
         public SessionToken(Context context)
         {
             this.context = context;
-            pref = this.context.GetSharedPreferences(PREF_NAME, 0);
+            pref = this.context.GetSharedPreferences(PREF_NAME, FileCreationMode.Private);
             editor = pref.Edit();
         }
 
